@@ -1,4 +1,8 @@
 using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Net;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using NETWORKLIST;
@@ -12,13 +16,12 @@ namespace NETWORKLIST
      */
     [ComImport]
     [Guid("DCB00000-570F-4A9B-8D69-199FDBA5723B")]
-    [TypeIdentifier]
     public interface INetworkListManager
     {
         /// <summary>
-        /// DispId 5 and the Guid must match the system Network List Manager interface. With
-        /// TypeIdentifier this local copy is matched to it by type equivalence, so changing either
-        /// breaks the binding.
+        /// DispId 5 and the Guid must match the system Network List Manager interface, so changing
+        /// either breaks the binding. It carries no TypeIdentifier: a compiler hides such a local
+        /// type from other assemblies, and 002 uses this declaration by name.
         /// </summary>
         [DispId(5)]
         bool IsConnectedToInternet
@@ -123,6 +126,131 @@ namespace Evnevo.InvoiceWebApiMgr
         /// </summary>
         XML=1 * 10 + 1,
         JSON=2 * 10 + 1,
+    }
+
+    /**
+     * IWAMAccess
+     */
+    [ClassInterface(ClassInterfaceType.None)]
+    [ComVisible(true)]
+    public class IWAMAccess : IIWAMAccess
+    {
+        /// <summary>
+        /// appSettings key of the calling program's config file that replaces Defines.BASEURL.
+        /// </summary>
+        public const string BaseUrlSetting = "InvoiceWebApiBaseUrl";
+
+        public void Initiate(string sAppSymbol, string sSecurityCode)
+        {
+            Settings.id = sSecurityCode;
+        }
+
+        public IWAMErrCode GetDataByNumber(string number, int type, int history, out IWAMRegistratedNumberInfo json, out string errLogMsg)
+        {
+            return Get("num", out json, out errLogMsg,
+                Defines.PrmNumber, number, Defines.PrmType, type.ToString("00"), Defines.PrmHistory, history.ToString());
+        }
+
+        public IWAMErrCode GetDataByTime(string transmit_datetime_from, string transmit_datetime_to, int type, out IWAMRegistratedNumberInfo json, out string errLogMsg)
+        {
+            return Get("diff", out json, out errLogMsg,
+                Defines.PrmTransmitDatetimeFrom, transmit_datetime_from, Defines.PrmTransmitDatetimeTo, transmit_datetime_to, Defines.PrmType, type.ToString("00"));
+        }
+
+        public IWAMErrCode GetDataByNumTime(string number, string day, int type, out IWAMRegistratedNumberInfo json, out string errLogMsg)
+        {
+            return Get("valid", out json, out errLogMsg,
+                Defines.PrmNumber, number, Defines.PrmDay, day, Defines.PrmType, type.ToString("00"));
+        }
+
+        public bool ChkConnectedToInternet()
+        {
+            INetworkListManager networkListManager = new NetworkListManagerClass();
+            return networkListManager.IsConnectedToInternet;
+        }
+
+        /// <summary>
+        /// GET {base}/{VERSION}/{api}?id=...&amp;name=value...; the reply, an error reply included,
+        /// fills json, and the HTTP status gives the return code.
+        /// </summary>
+        private static IWAMErrCode Get(string api, out IWAMRegistratedNumberInfo json, out string errLogMsg, params string[] prms)
+        {
+            json = new IWAMRegistratedNumberInfo();
+            errLogMsg = string.Empty;
+            try
+            {
+                var query = Defines.PrmId + "=" + Uri.EscapeDataString(Settings.id ?? string.Empty);
+                for (var i = 0; i < prms.Length; i += 2)
+                {
+                    query += "&" + prms[i] + "=" + Uri.EscapeDataString(prms[i + 1] ?? string.Empty);
+                }
+                var baseUrl = ConfigurationManager.AppSettings[BaseUrlSetting] ?? Defines.BASEURL;
+                var request = (HttpWebRequest)WebRequest.Create(baseUrl + "/" + Defines.VERSION + "/" + api + "?" + query);
+                request.Method = Defines.GETMETHOD;
+
+                HttpWebResponse response;
+                try
+                {
+                    response = (HttpWebResponse)request.GetResponse();
+                }
+                catch (WebException e) when (e.Response is HttpWebResponse)
+                {
+                    response = (HttpWebResponse)e.Response;
+                }
+
+                using (response)
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                {
+                    var body = reader.ReadToEnd();
+                    if (body.Length > 0)
+                    {
+                        json = JsonConvert.DeserializeObject<IWAMRegistratedNumberInfo>(body, new TextIntConverter());
+                    }
+
+                    switch (response.StatusCode)
+                    {
+                        case HttpStatusCode.OK: return IWAMErrCode.OK;
+                        case HttpStatusCode.BadRequest: errLogMsg = LogMsg(response, json); return IWAMErrCode.NGBadRequest;
+                        case HttpStatusCode.Forbidden: errLogMsg = LogMsg(response, json); return IWAMErrCode.NGForbidden;
+                        case HttpStatusCode.NotFound: errLogMsg = LogMsg(response, json); return IWAMErrCode.NGNotFound;
+                        case HttpStatusCode.InternalServerError: errLogMsg = LogMsg(response, json); return IWAMErrCode.NGInternalServerError;
+                        default: errLogMsg = LogMsg(response, json); return IWAMErrCode.ServerError;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                errLogMsg = e.Message;
+                return IWAMErrCode.ServerError;
+            }
+        }
+
+        private static string LogMsg(HttpWebResponse response, IWAMRegistratedNumberInfo json)
+        {
+            var msg = (int)response.StatusCode + " " + response.StatusDescription;
+            if (json.errorInfo != null)
+            {
+                msg += string.Concat(json.errorInfo.Select(e => " [" + e.code + "] " + e.message));
+            }
+            return msg;
+        }
+
+        /// <summary>
+        /// The API sends numbers as text ("01"), and "" where a value is absent, which reads as 0.
+        /// </summary>
+        private class TextIntConverter : JsonConverter<int>
+        {
+            public override int ReadJson(JsonReader reader, Type objectType, int existingValue, bool hasExistingValue, JsonSerializer serializer)
+            {
+                var text = Convert.ToString(reader.Value);
+                return string.IsNullOrEmpty(text) ? 0 : int.Parse(text);
+            }
+
+            public override void WriteJson(JsonWriter writer, int value, JsonSerializer serializer)
+            {
+                writer.WriteValue(value);
+            }
+        }
     }
 
 }
@@ -313,11 +441,13 @@ namespace Evnevo.InvoiceWebApiMgr.Models
         /// <summary>
         /// 公表情報配列
         /// </summary>
+        [JsonProperty("announcement")]
         public IWAMPublicInfo[] publicInfo;
 
         /// <summary>
         /// エラー情報配列
         /// </summary>
+        [JsonProperty("errors")]
         public IWAMError[] errorInfo;
     }
 }

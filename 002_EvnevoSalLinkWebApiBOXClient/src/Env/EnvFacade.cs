@@ -23,6 +23,7 @@ namespace Evnevo.SalLinkWebApi.BOXClient.Env
     /// </summary>
     public static EnvFacade Inst
     {
+      // Creates the shared instance on first access. InitialLoad must run before ModConf is read.
       get
       {
         if (_instance == null)
