@@ -138,9 +138,12 @@ namespace Evnevo.SalLinkWebApi.BOXClient
 
             try
             {
-                // The return code is ignored; on failure the out array stays null and the upload
-                // proceeds with an empty list, returning success.
-                GetDataJsonFile(jsonPath, out hanbaiInfoListStruct);
+                // A file that can't be read stops the upload with GetDataJsonFile's code.
+                errCode = GetDataJsonFile(jsonPath, out hanbaiInfoListStruct);
+                if (errCode != SLCErrCode.sSucceeded)
+                {
+                    return errCode;
+                }
                 var hanbaiInfoList = new List<HanbaiFileInfo>();
                 if (hanbaiInfoListStruct != null)
                 {
@@ -233,9 +236,7 @@ namespace Evnevo.SalLinkWebApi.BOXClient
                         // counts only completed uploads.
                         errMsg = errMsg + Environment.NewLine + "【状態: " + i + "/" + hanbaiInfoList.Count +
                                  " ファイルが正常にアップロードされました。】";
-                        // Any facade failure is reported as eApiInvalidUniCCd regardless of the
-                        // code the facade returned.
-                        return SLCErrCode.eApiInvalidUniCCd;
+                        return errCode;
                     }
 
                     i++;
