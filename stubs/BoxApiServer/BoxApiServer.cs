@@ -12,13 +12,13 @@ using System.Threading;
 using Evnevo.PassProtect2;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Stubs;
 
 namespace BoxApiServer
 {
-    public class BoxApiServer : IDisposable
+    public class BoxApiServer : JsonHttpServer
     {
         private const string CommonPassword = "YOUR_COMMON_PASSWORD";
-        private readonly HttpListener _listener = new HttpListener();
         private readonly string _uploadFolder;
         private readonly JArray _accounts;
         private readonly Dictionary<string, Func<JObject, object>> _handlers;
@@ -33,9 +33,7 @@ namespace BoxApiServer
             {
                 ["SalAuth"] = SalAuth, ["JigyoshoAuth"] = JigyoshoAuth, ["HanbaiUpload"] = HanbaiUpload, ["DeAuth"] = DeAuth
             };
-            _listener.Prefixes.Add("http://127.0.0.1:" + port + "/api/");
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            Start("http://127.0.0.1:" + port + "/api/");
         }
 
         public static void Main(string[] args)
@@ -47,46 +45,24 @@ namespace BoxApiServer
             }
         }
 
-        public void Dispose() => _listener.Close();
-
-        private void Serve()
+        protected override object Answer(HttpListenerRequest request, out int status)
         {
-            while (true)
+            status = 200;
+            var api = request.Url.AbsolutePath.Substring("/api/".Length);
+            if (request.HttpMethod != "POST" || !_handlers.TryGetValue(api, out var handler))
             {
-                HttpListenerContext context;
+                status = 404;
+                return null;
+            }
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+            {
                 try
                 {
-                    context = _listener.GetContext();
+                    return Reply(0, handler(JObject.Parse(reader.ReadToEnd())));
                 }
-                catch (Exception)
+                catch (ApiError e)
                 {
-                    return;
-                }
-                using (var response = context.Response)
-                {
-                    var api = context.Request.Url.AbsolutePath.Substring("/api/".Length);
-                    if (context.Request.HttpMethod != "POST" || !_handlers.TryGetValue(api, out var handler))
-                    {
-                        response.StatusCode = 404;
-                        continue;
-                    }
-                    string body;
-                    using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                    {
-                        body = reader.ReadToEnd();
-                    }
-                    object reply;
-                    try
-                    {
-                        reply = Reply(0, handler(JObject.Parse(body)));
-                    }
-                    catch (ApiError e)
-                    {
-                        reply = Reply(e.Code, null, e.Message);
-                    }
-                    var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply));
-                    response.ContentType = "application/json; charset=utf-8";
-                    response.OutputStream.Write(bytes, 0, bytes.Length);
+                    return Reply(e.Code, null, e.Message);
                 }
             }
         }

@@ -13,12 +13,12 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Stubs;
 
 namespace InvoiceApiServer
 {
-    public class InvoiceApiServer : IDisposable
+    public class InvoiceApiServer : JsonHttpServer
     {
-        private readonly HttpListener _listener = new HttpListener();
         private readonly string _applicationId;
         private readonly List<JObject> _registrations;
 
@@ -28,9 +28,7 @@ namespace InvoiceApiServer
             var dir = Path.GetDirectoryName(typeof(InvoiceApiServer).Assembly.Location);
             _registrations = JArray.Parse(File.ReadAllText(Path.Combine(dir, "registrations.json"))).OfType<JObject>()
                 .OrderBy(r => (string)r["updateDate"], StringComparer.Ordinal).ToList();
-            _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            Start("http://127.0.0.1:" + port + "/");
         }
 
         public static void Main(string[] args)
@@ -42,40 +40,17 @@ namespace InvoiceApiServer
             }
         }
 
-        public void Dispose() => _listener.Close();
-
-        private void Serve()
+        protected override object Answer(HttpListenerRequest request, out int status)
         {
-            while (true)
+            try
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = _listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                using (var response = context.Response)
-                {
-                    int status;
-                    object reply;
-                    try
-                    {
-                        reply = Answer(context.Request.Url.AbsolutePath, context.Request.QueryString);
-                        status = 200;
-                    }
-                    catch (ApiError e)
-                    {
-                        status = e.Status;
-                        reply = new { errors = new[] { new { code = e.Code, message = e.Message } } };
-                    }
-                    var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply));
-                    response.StatusCode = status;
-                    response.ContentType = "application/json; charset=utf-8";
-                    response.OutputStream.Write(bytes, 0, bytes.Length);
-                }
+                status = 200;
+                return Answer(request.Url.AbsolutePath, request.QueryString);
+            }
+            catch (ApiError e)
+            {
+                status = e.Status;
+                return new { errors = new[] { new { code = e.Code, message = e.Message } } };
             }
         }
 
