@@ -207,15 +207,18 @@ namespace Evnevo.InvoiceWebApiMgr
                         json = JsonConvert.DeserializeObject<IWAMRegistratedNumberInfo>(body, new TextIntConverter());
                     }
 
+                    IWAMErrCode errCode;
                     switch (response.StatusCode)
                     {
                         case HttpStatusCode.OK: return IWAMErrCode.OK;
-                        case HttpStatusCode.BadRequest: errLogMsg = LogMsg(response, json); return IWAMErrCode.NGBadRequest;
-                        case HttpStatusCode.Forbidden: errLogMsg = LogMsg(response, json); return IWAMErrCode.NGForbidden;
-                        case HttpStatusCode.NotFound: errLogMsg = LogMsg(response, json); return IWAMErrCode.NGNotFound;
-                        case HttpStatusCode.InternalServerError: errLogMsg = LogMsg(response, json); return IWAMErrCode.NGInternalServerError;
-                        default: errLogMsg = LogMsg(response, json); return IWAMErrCode.ServerError;
+                        case HttpStatusCode.BadRequest: errCode = IWAMErrCode.NGBadRequest; break;
+                        case HttpStatusCode.Forbidden: errCode = IWAMErrCode.NGForbidden; break;
+                        case HttpStatusCode.NotFound: errCode = IWAMErrCode.NGNotFound; break;
+                        case HttpStatusCode.InternalServerError: errCode = IWAMErrCode.NGInternalServerError; break;
+                        default: errCode = IWAMErrCode.ServerError; break;
                     }
+                    errLogMsg = LogMsg(response, json);
+                    return errCode;
                 }
             }
             catch (Exception e)
