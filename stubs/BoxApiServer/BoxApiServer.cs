@@ -123,7 +123,7 @@ namespace BoxApiServer
             foreach (var record in records)
             {
                 var seq = Directory.GetFiles(groupFolder, "*.json").Length + 1;
-                foreach (var file in record["FileInfoList"] ?? new JArray())
+                foreach (var file in record["FileInfoList"] as JArray ?? new JArray())
                 {
                     var name = seq + "_" + Path.GetFileName((string)file["FileName"]);
                     File.WriteAllBytes(Path.Combine(groupFolder, name), Convert.FromBase64String((string)file["FileData"]));
