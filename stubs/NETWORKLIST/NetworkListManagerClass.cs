@@ -1,6 +1,6 @@
 // Stand-in for the Windows Network List Manager COM class (NETWORKLIST.NetworkListManagerClass),
-// which has no COM server here. It answers IsConnectedToInternet from System.Net.NetworkInformation.
-using System.Linq;
+// which has no COM server here. It answers IsConnectedToInternet from
+// System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable.
 using System.Net.NetworkInformation;
 
 namespace NETWORKLIST
@@ -8,11 +8,8 @@ namespace NETWORKLIST
     public class NetworkListManagerClass : INetworkListManager
     {
         /// <summary>
-        /// True while a network interface other than loopback is up.
+        /// True while the system reports a network connection.
         /// </summary>
-        public bool IsConnectedToInternet =>
-            NetworkInterface.GetAllNetworkInterfaces().Any(n =>
-                n.OperationalStatus == OperationalStatus.Up &&
-                n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
+        public bool IsConnectedToInternet => NetworkInterface.GetIsNetworkAvailable();
     }
 }

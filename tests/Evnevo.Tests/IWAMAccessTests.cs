@@ -73,9 +73,9 @@ namespace Evnevo.Tests
         }
 
         [Fact]
-        public void ChkConnectedToInternet_Answers()
+        public void ChkConnectedToInternet_EqualsNetworkAvailability()
         {
-            _access.ChkConnectedToInternet();
+            Assert.Equal(System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable(), _access.ChkConnectedToInternet());
         }
 
         [Fact]

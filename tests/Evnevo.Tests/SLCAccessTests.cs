@@ -30,9 +30,9 @@ namespace Evnevo.Tests
         }
 
         [Fact]
-        public void ChkConToNetBOX_Answers()
+        public void ChkConToNetBOX_EqualsNetworkAvailability()
         {
-            new SLCAccess().ChkConToNetBOX();
+            Assert.Equal(System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable(), new SLCAccess().ChkConToNetBOX());
         }
 
         [Fact]

@@ -166,6 +166,7 @@ namespace Evnevo.SalLinkWebApi.BOXClient.Forms
     private void ProgressForm_Load(object sender, EventArgs e)
     {
       this.cancelButton.Visible = this.CanCancel;
+      this.cancelButton.Enabled = this.CanCancel;
       if(!this.CanCancel)
       {
         // Removes the hidden button's height so no empty strip is left.
