@@ -30,7 +30,10 @@ namespace Evnevo.SalLinkWebApi.BOXClient.Env
         {
           lock (_lockHandle)
           {
-            _instance = new EnvFacade();
+            if (_instance == null)
+            {
+              _instance = new EnvFacade();
+            }
           }
         }
         return _instance;

@@ -65,12 +65,13 @@ namespace Evnevo.SalLinkWebApi.BOXClient.Web.Client
         {}
 
         /// <summary>
-        /// ReturnResult is not reset at the start, so a value from an earlier upload can remain
-        /// after this call throws or returns an empty body.
+        /// ReturnResult is reset at the start, so after this call throws or returns an empty body
+        /// it is null and holds nothing from an earlier upload.
         /// </summary>
         public void SendRequest()
         {
             _restReturn = null;
+            _returnResult = null;
             _finalErrCode = SLCErrCode.eFailed;
             try
             {

@@ -65,12 +65,13 @@ namespace Evnevo.SalLinkWebApi.BOXClient.Web.Client
         {}
 
         /// <summary>
-        /// ReturnResult is not cleared here, so after a failed call it may still hold the result of
-        /// an earlier successful one.
+        /// ReturnResult is cleared here, so after a failed call it holds nothing from an earlier
+        /// successful one.
         /// </summary>
         public void SendRequest()
         {
             _restReturn = null;
+            _returnResult = null;
             _finalErrCode = SLCErrCode.eFailed;
             try
             {

@@ -9,8 +9,8 @@ using Evnevo.SalLinkWebApi.BOXClient.ComDef;
 namespace Evnevo.SalLinkWebApi.BOXClient.Web.Client
 {
     /// <summary>
-    /// Signs in the installation; of the sign-in clients, only this one clears ReturnResult both in
-    /// the constructor and before each send.
+    /// Signs in the installation; ReturnResult is cleared both in the constructor and before each
+    /// send.
     /// </summary>
     class SalAuthClient : RestClient
     {
