@@ -18,6 +18,10 @@ namespace NETWORKLIST
     [Guid("DCB00000-570F-4A9B-8D69-199FDBA5723B")]
     public interface INetworkListManager
     {
+        // Holds the vtable slots of the four methods before IsConnectedToInternet
+        // (GetNetworks, GetNetwork, GetNetworkConnections, GetNetworkConnection).
+        void _VtblGap1_4();
+
         /// <summary>
         /// DispId 5 and the Guid must match the system Network List Manager interface, so changing
         /// either breaks the binding. It carries no TypeIdentifier: a compiler hides such a local

@@ -11,5 +11,12 @@ namespace NETWORKLIST
         /// True while the system reports a network connection.
         /// </summary>
         public bool IsConnectedToInternet => NetworkInterface.GetIsNetworkAvailable();
+
+        /// <summary>
+        /// Only a vtable placeholder of the interface; nothing calls it.
+        /// </summary>
+        void INetworkListManager._VtblGap1_4()
+        {
+        }
     }
 }
